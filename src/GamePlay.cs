@@ -610,7 +610,7 @@ public class GamePlay : MonoBehaviour
 
     public void ButtonClickSwap()
     {
-        if (this.isPause)
+        if (this.isPause || this.listItems.GetComponentsInChildren<ItemScript>().Length == 0)
         {
             return;
         }
