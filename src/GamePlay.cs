@@ -244,10 +244,7 @@ public class GamePlay : MonoBehaviour
     private void LoadAllDataMap()
     {
         string data = PlayerPrefs.GetString("DataMap");
-        string[] values = data.Split(new char[]
-        {
-            ' '
-        });
+        string[] values = data.Split(' ');
         for (int i = 1; i < this.curLevel.row - 1; i++)
         {
             for (int j = 1; j < this.curLevel.col - 1; j++)
@@ -454,11 +451,7 @@ public class GamePlay : MonoBehaviour
     {
         PlayerPrefs.DeleteKey("DataMap");
         PlayerPrefs.DeleteKey("CurTimeLevel");
-        bool isLastLevel = false;
-        if (this.curLevel.level + 1 >= this.listLevel.Length)
-        {
-            isLastLevel = true;
-        }
+        bool isLastLevel = this.curLevel.level + 1 >= this.listLevel.Length;
         this.ShowAds();
         this.DeleteAllItems();
         int levelNumber = this.curLevel.level + 1;
@@ -467,13 +460,7 @@ public class GamePlay : MonoBehaviour
         if (isLastLevel)
         {
             this.completedGame.txtTitle.text = "Completed Game";
-            this.completedGame.txtScore.text = string.Concat(new object[]
-            {
-                "Level: ",
-                levelNumber,
-                "   Score: ",
-                this.hudGame.score
-            });
+            this.completedGame.txtScore.text = "Level: " + levelNumber + "   Score: " + this.hudGame.score;
             this.completedGame.txtDescription.text = "You are victory in this game! \n Great....";
             this.completedGame.btnNext.SetActive(false);
             this.SaveBestScore();
@@ -483,19 +470,11 @@ public class GamePlay : MonoBehaviour
         {
             this.completedGame.txtTitle.text = "Completed Level " + levelNumber;
             this.completedGame.txtScore.text = "Score: " + this.hudGame.score;
-            this.completedGame.txtDescription.text = string.Concat(new object[]
-            {
-                "Next level: ",
-                levelNumber + 1,
-                "\nRow: ",
-                this.listLevel[levelNumber].row,
-                "\nCollumn: ",
-                this.listLevel[levelNumber].col,
-                "\nUnlock Items: ",
-                this.listLevel[levelNumber].unlockItem,
-                "\nDirection: ",
-                this.listLevel[levelNumber].directionType.ToString()
-            });
+            this.completedGame.txtDescription.text = "Next level: " + (levelNumber + 1)
+                + "\nRow: " + this.listLevel[levelNumber].row
+                + "\nCollumn: " + this.listLevel[levelNumber].col
+                + "\nUnlock Items: " + this.listLevel[levelNumber].unlockItem
+                + "\nDirection: " + this.listLevel[levelNumber].directionType.ToString();
             this.completedGame.btnNext.SetActive(true);
             this.UpLevel();
         }
@@ -514,19 +493,11 @@ public class GamePlay : MonoBehaviour
         this.hudGame.hudWindow.SetActive(false);
         this.failedGame.txtTitle.text = "Failed Level " + levelNumber;
         this.failedGame.txtScore.text = "Score: " + this.hudGame.score;
-        this.failedGame.txtDescription.text = string.Concat(new object[]
-        {
-            "Current level: ",
-            levelNumber,
-            "\nRow: ",
-            this.listLevel[levelIndex].row,
-            "\nCollumn: ",
-            this.listLevel[levelIndex].col,
-            "\nUnlock Items: ",
-            this.listLevel[levelIndex].unlockItem,
-            "\nDirection: ",
-            this.listLevel[levelIndex].directionType.ToString()
-        });
+        this.failedGame.txtDescription.text = "Current level: " + levelNumber
+            + "\nRow: " + this.listLevel[levelIndex].row
+            + "\nCollumn: " + this.listLevel[levelIndex].col
+            + "\nUnlock Items: " + this.listLevel[levelIndex].unlockItem
+            + "\nDirection: " + this.listLevel[levelIndex].directionType.ToString();
         this.isPause = true;
     }
 
@@ -637,7 +608,6 @@ public class GamePlay : MonoBehaviour
         {
             this.ButtonClickSwap();
         }
-        yield break;
     }
 
     private void DeleteAllItems()
@@ -651,14 +621,13 @@ public class GamePlay : MonoBehaviour
 
     private bool IsSearchAllItem(bool isShowSelection = true)
     {
-        int itemType = -1;
         int[] searched = new int[this.curLevel.row * this.curLevel.col];
         int searchedCount = 0;
         for (int i = 0; i < this.curLevel.row; i++)
         {
             for (int j = 0; j < this.curLevel.col; j++)
             {
-                itemType = this.curLevel.map[i][j];
+                int itemType = this.curLevel.map[i][j];
                 if (itemType != DEFAULT_MIN && !this.CheckingItemSearched(searched, itemType))
                 {
                     searched[searchedCount] = itemType;
@@ -905,16 +874,12 @@ public class GamePlay : MonoBehaviour
         {
             return;
         }
-        int current = 0;
-        int search = 0;
-        current = toX;
-        for (; current > fromX; current--)
+        for (int current = toX; current > fromX; current--)
         {
             int value = this.curLevel.map[current][y];
             if (value == DEFAULT_MIN)
             {
-                search = current - 1;
-                for (; search >= fromX; search--)
+                for (int search = current - 1; search >= fromX; search--)
                 {
                     int found = this.curLevel.map[search][y];
                     if (found != DEFAULT_MIN)
@@ -934,16 +899,12 @@ public class GamePlay : MonoBehaviour
         {
             return;
         }
-        int current = 0;
-        int search = 0;
-        current = fromX;
-        for (; current < toX; current++)
+        for (int current = fromX; current < toX; current++)
         {
             int value = this.curLevel.map[current][y];
             if (value == DEFAULT_MIN)
             {
-                search = current + 1;
-                for (; search <= toX; search++)
+                for (int search = current + 1; search <= toX; search++)
                 {
                     int found = this.curLevel.map[search][y];
                     if (found != DEFAULT_MIN)
@@ -963,16 +924,12 @@ public class GamePlay : MonoBehaviour
         {
             return;
         }
-        int current = 0;
-        int search = 0;
-        current = toY;
-        for (; current > fromY; current--)
+        for (int current = toY; current > fromY; current--)
         {
             int value = this.curLevel.map[x][current];
             if (value == DEFAULT_MIN)
             {
-                search = current - 1;
-                for (; search >= fromY; search--)
+                for (int search = current - 1; search >= fromY; search--)
                 {
                     int found = this.curLevel.map[x][search];
                     if (found != DEFAULT_MIN)
@@ -992,16 +949,12 @@ public class GamePlay : MonoBehaviour
         {
             return;
         }
-        int current = 0;
-        int search = 0;
-        current = fromY;
-        for (; current < toY; current++)
+        for (int current = fromY; current < toY; current++)
         {
             int value = this.curLevel.map[x][current];
             if (value == DEFAULT_MIN)
             {
-                search = current + 1;
-                for (; search <= toY; search++)
+                for (int search = current + 1; search <= toY; search++)
                 {
                     int found = this.curLevel.map[x][search];
                     if (found != DEFAULT_MIN)
@@ -1163,9 +1116,9 @@ public class GamePlay : MonoBehaviour
             {
                 return false;
             }
-            bool firstLine = this.checkLineX((int)p1.y + -1, (int)corner1.y, (int)corner1.x, false);
+            bool firstLine = this.checkLineX((int)p1.y - 1, (int)corner1.y, (int)corner1.x, false);
             bool middleLine = this.checkLineY((int)corner1.x, (int)corner2.x, (int)corner2.y, false);
-            bool lastLine = this.checkLineX((int)p2.y + -1, (int)corner2.y, (int)corner2.x, false);
+            bool lastLine = this.checkLineX((int)p2.y - 1, (int)corner2.y, (int)corner2.x, false);
             if (firstLine && middleLine && lastLine)
             {
                 this.ResetPath(4, p1, corner1, corner2, p2);
@@ -1190,9 +1143,9 @@ public class GamePlay : MonoBehaviour
             {
                 return false;
             }
-            bool firstLine = this.checkLineY((int)p1.x + -1, (int)corner1.x, (int)corner1.y, false);
+            bool firstLine = this.checkLineY((int)p1.x - 1, (int)corner1.x, (int)corner1.y, false);
             bool middleLine = this.checkLineX((int)corner1.y, (int)corner2.y, (int)corner2.x, false);
-            bool lastLine = this.checkLineY((int)p2.x + -1, (int)corner2.x, (int)corner2.y, false);
+            bool lastLine = this.checkLineY((int)p2.x - 1, (int)corner2.x, (int)corner2.y, false);
             if (firstLine && middleLine && lastLine)
             {
                 this.ResetPath(4, p1, corner1, corner2, p2);
@@ -1395,6 +1348,5 @@ public class GamePlay : MonoBehaviour
         StartAppWrapper.loadAd();
         yield return new WaitForSeconds(4f);
         this.isLoadingAds = false;
-        yield break;
     }
 }
