@@ -130,8 +130,8 @@ public class GamePlay : MonoBehaviour
         this.CellHeight = 100f;
         float areaWidth = this.CellWidth * this.curLevel.FIX_COL;
         float areaHeight = this.CellHeight * this.curLevel.FIX_ROW;
-        this.CellWidth = areaWidth / (float)(this.curLevel.col - 2);
-        this.CellHeight = areaHeight / (float)(this.curLevel.row - 2);
+        this.CellWidth = areaWidth / (this.curLevel.col - 2);
+        this.CellHeight = areaHeight / (this.curLevel.row - 2);
         int startX = (int)(-(this.CellWidth * ((this.curLevel.col - 1) / 2f)));
         int startY = (int)(-(this.CellHeight * (this.curLevel.row / 2f)));
         if (this.curLevel.level < 5)
@@ -147,7 +147,7 @@ public class GamePlay : MonoBehaviour
                     GameObject item = UnityEngine.Object.Instantiate(this.items.itemPrefab, base.transform.position, Quaternion.identity) as GameObject;
                     item.name = string.Empty + this.curLevel.map[i][j];
                     item.transform.parent = this.listItems;
-                    item.transform.localPosition = new Vector3((float)startX + (float)j * this.CellWidth, (float)startY + (float)i * this.CellHeight, 0f);
+                    item.transform.localPosition = new Vector3(startX + j * this.CellWidth, startY + i * this.CellHeight, 0f);
                     UISprite sprite = item.GetComponent<UISprite>();
                     sprite.spriteName = "item" + this.curLevel.map[i][j];
                     sprite.MakePixelPerfect();
@@ -155,7 +155,7 @@ public class GamePlay : MonoBehaviour
                     sprite.height = (int)this.CellHeight;
                     sprite.CalculateBounds();
                     ItemScript itemScript = item.GetComponent<ItemScript>();
-                    itemScript.SetPos(new Vector2((float)i, (float)j));
+                    itemScript.SetPos(new Vector2(i, j));
                     if (isShowEffect)
                     {
                         itemScript.ShowEffects();
@@ -632,7 +632,7 @@ public class GamePlay : MonoBehaviour
                 {
                     searched[searchedCount] = itemType;
                     searchedCount++;
-                    Vector2 point = new Vector2((float)i, (float)j);
+                    Vector2 point = new Vector2(i, j);
                     Vector2 target = this.CheckingOneItemHasPath(point);
                     if (target.x >= 0f)
                     {
@@ -667,7 +667,7 @@ public class GamePlay : MonoBehaviour
                 {
                     if (i != row || j != col)
                     {
-                        result = new Vector2((float)i, (float)j);
+                        result = new Vector2(i, j);
                         if (this.checkTwoPoint(p1, result))
                         {
                             return result;
@@ -713,13 +713,13 @@ public class GamePlay : MonoBehaviour
                 {
                     if (first.x == -1f)
                     {
-                        first = new Vector2((float)i, (float)j);
+                        first = new Vector2(i, j);
                         int skip = UnityEngine.Random.Range(0, 5);
                         j += skip / 2;
                     }
                     else if (second.x == -1f)
                     {
-                        second = new Vector2((float)i, (float)j);
+                        second = new Vector2(i, j);
                     }
                     else
                     {
@@ -1037,7 +1037,7 @@ public class GamePlay : MonoBehaviour
         {
             if (this.checkLineX((int)first.y + 1, i, (int)first.x, false) && this.checkLineY((int)first.x, (int)second.x, i, false) && this.checkLineX((int)second.y - 1, i, (int)second.x, false))
             {
-                this.ResetPath(4, first, new Vector2(first.x, (float)i), new Vector2(second.x, (float)i), second);
+                this.ResetPath(4, first, new Vector2(first.x, i), new Vector2(second.x, i), second);
                 return true;
             }
         }
@@ -1067,7 +1067,7 @@ public class GamePlay : MonoBehaviour
         {
             if (this.checkLineY((int)first.x + 1, i, (int)first.y, false) && this.checkLineX((int)first.y, (int)second.y, i, false) && this.checkLineY((int)second.x - 1, i, (int)second.y, false))
             {
-                this.ResetPath(4, first, new Vector2((float)i, first.y), new Vector2((float)i, second.y), second);
+                this.ResetPath(4, first, new Vector2(i, first.y), new Vector2(i, second.y), second);
                 return true;
             }
         }
@@ -1083,8 +1083,8 @@ public class GamePlay : MonoBehaviour
         }
         for (int i = edge + 1; i < this.curLevel.col; i++)
         {
-            Vector2 corner1 = new Vector2(p1.x, (float)i);
-            Vector2 corner2 = new Vector2(p2.x, (float)i);
+            Vector2 corner1 = new Vector2(p1.x, i);
+            Vector2 corner2 = new Vector2(p2.x, i);
             if (this.curLevel.map[(int)corner1.x][(int)corner1.y] != DEFAULT_MIN || this.curLevel.map[(int)corner2.x][(int)corner2.y] != DEFAULT_MIN)
             {
                 return false;
@@ -1110,8 +1110,8 @@ public class GamePlay : MonoBehaviour
         }
         for (int i = edge - 1; i > DEFAULT_MIN; i--)
         {
-            Vector2 corner1 = new Vector2(p1.x, (float)i);
-            Vector2 corner2 = new Vector2(p2.x, (float)i);
+            Vector2 corner1 = new Vector2(p1.x, i);
+            Vector2 corner2 = new Vector2(p2.x, i);
             if (this.curLevel.map[(int)corner1.x][(int)corner1.y] != DEFAULT_MIN || this.curLevel.map[(int)corner2.x][(int)corner2.y] != DEFAULT_MIN)
             {
                 return false;
@@ -1137,8 +1137,8 @@ public class GamePlay : MonoBehaviour
         }
         for (int i = edge - 1; i > DEFAULT_MIN; i--)
         {
-            Vector2 corner1 = new Vector2((float)i, p1.y);
-            Vector2 corner2 = new Vector2((float)i, p2.y);
+            Vector2 corner1 = new Vector2(i, p1.y);
+            Vector2 corner2 = new Vector2(i, p2.y);
             if (this.curLevel.map[(int)corner1.x][(int)corner1.y] != DEFAULT_MIN || this.curLevel.map[(int)corner2.x][(int)corner2.y] != DEFAULT_MIN)
             {
                 return false;
@@ -1164,8 +1164,8 @@ public class GamePlay : MonoBehaviour
         }
         for (int i = edge + 1; i < this.curLevel.row; i++)
         {
-            Vector2 corner1 = new Vector2((float)i, p1.y);
-            Vector2 corner2 = new Vector2((float)i, p2.y);
+            Vector2 corner1 = new Vector2(i, p1.y);
+            Vector2 corner2 = new Vector2(i, p2.y);
             if (this.curLevel.map[(int)corner1.x][(int)corner1.y] != DEFAULT_MIN || this.curLevel.map[(int)corner2.x][(int)corner2.y] != DEFAULT_MIN)
             {
                 return false;
@@ -1276,8 +1276,8 @@ public class GamePlay : MonoBehaviour
             float height = this.CellHeight;
             for (int i = 0; i < this.pathResult.Length - 1; i++)
             {
-                Vector3 from = new Vector3((float)startX + (float)this.pathResult[i].y * this.CellWidth, (float)startY + (float)this.pathResult[i].x * this.CellHeight);
-                Vector3 to = new Vector3((float)startX + (float)this.pathResult[i + 1].y * this.CellWidth, (float)startY + (float)this.pathResult[i + 1].x * this.CellHeight);
+                Vector3 from = new Vector3(startX + this.pathResult[i].y * this.CellWidth, startY + this.pathResult[i].x * this.CellHeight);
+                Vector3 to = new Vector3(startX + this.pathResult[i + 1].y * this.CellWidth, startY + this.pathResult[i + 1].x * this.CellHeight);
                 GameObject startPoint = UnityEngine.Object.Instantiate(this.pointPrefab, base.transform.position, Quaternion.identity) as GameObject;
                 startPoint.transform.parent = this.listItems.transform;
                 startPoint.transform.localPosition = from;
@@ -1302,11 +1302,11 @@ public class GamePlay : MonoBehaviour
                 if (this.pathResult[i].y == this.pathResult[i + 1].y)
                 {
                     sprite.width = (int)(width / 12f);
-                    sprite.height = (int)(height * (float)Math.Abs((int)(this.pathResult[i].x - this.pathResult[i + 1].x))) + 10;
+                    sprite.height = (int)(height * Math.Abs((int)(this.pathResult[i].x - this.pathResult[i + 1].x))) + 10;
                 }
                 else
                 {
-                    sprite.width = (int)(width * (float)Math.Abs((int)(this.pathResult[i].y - this.pathResult[i + 1].y))) + 10;
+                    sprite.width = (int)(width * Math.Abs((int)(this.pathResult[i].y - this.pathResult[i + 1].y))) + 10;
                     sprite.height = (int)(height / 10f);
                 }
                 sprite.CalculateBounds();
