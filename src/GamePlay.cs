@@ -602,7 +602,7 @@ public class GamePlay : MonoBehaviour
 
     private IEnumerator RecheckSwap()
     {
-        yield return new WaitForSeconds(3f);
+        yield return new WaitForSeconds(TIME_RESEARCH);
         Debug.Log("Recheck swap again!");
         if (!this.IsSearchAllItem(false))
         {
