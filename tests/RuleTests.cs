@@ -12,7 +12,7 @@ public class RuleTests
     [InlineData("2443|7105|6017|3562", "4 1", "1 4", null)]
     public void TwoItemsMatchOnlyAlongAPathOfAtMostThreeSegments(string board, string first, string second, string path)
     {
-        GameHost host = Play.Host(JobTests.Saved, board.Split('|'));
+        GameHost host = Play.Host(GameTests.Saved, board.Split('|'));
         host.Begin();
         host.Execute("click " + first);
         string screen = host.Execute("click " + second);
@@ -34,7 +34,7 @@ public class RuleTests
     [InlineData(LevelDetail.DirectionMove.RightToTop_LeftToBot, "1.34|5296|7835|12.4")]
     public void ItemsLeftSlideTheWayOfTheLevelsDirection(LevelDetail.DirectionMove direction, string board)
     {
-        GameHost host = Play.Host(JobTests.Saved, "1234", "5006", "7895", "1234");
+        GameHost host = Play.Host(GameTests.Saved, "1234", "5006", "7895", "1234");
         host.gamePlay.listLevel[0].directionType = direction;
         host.Begin();
         host.Execute("click 3 2");
@@ -44,7 +44,7 @@ public class RuleTests
     [Fact]
     public void GameOverKeepsAHigherBestScore()
     {
-        GameHost host = Play.Host("PassLevel=0 Score=40 Search=3 Swap=0 BestPassLevel=1 BestScore=500", JobTests.BlockedBoard);
+        GameHost host = Play.Host("PassLevel=0 Score=40 Search=3 Swap=0 BestPassLevel=1 BestScore=500", GameTests.BlockedBoard);
         host.Begin();
         host.Execute("press Swap");
         Assert.Equal(500, PlayerPrefs.GetInt("BestScore"));

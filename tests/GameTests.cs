@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class JobTests
+public class GameTests
 {
     public const string Saved = "PassLevel=0 Score=0 Search=3 Swap=3";
     public static readonly string[] PairsBoard = { "0011", "2233", "4455", "6677" };
@@ -26,7 +26,7 @@ public class JobTests
     [Fact]
     public void MatchShowsThePathRemovesThePairAndAddsScoreAndTime()
     {
-        GameHost host = Play.Host(JobTests.Saved, JobTests.PairsBoard);
+        GameHost host = Play.Host(GameTests.Saved, GameTests.PairsBoard);
         host.Begin();
         Assert.Contains("] 91%", host.Execute("wait 10"));
         host.Execute("click 4 1");
@@ -43,7 +43,7 @@ public class JobTests
     [Fact]
     public void WrongPickPlaysTheWrongSoundAndChangesNothingElse()
     {
-        GameHost host = Play.Host(JobTests.Saved, JobTests.PairsBoard);
+        GameHost host = Play.Host(GameTests.Saved, GameTests.PairsBoard);
         host.Begin();
         foreach (string[] pick in new[] { new[] { "4 1", "4 3" }, new[] { "3 1", "3 1" } })
         {
@@ -51,7 +51,7 @@ public class JobTests
             Play.Said();
             string screen = host.Execute("click " + pick[1]);
             Assert.Equal("Sound: clipWrong at volume 0\n", Play.Said());
-            Assert.Equal(string.Join("|", JobTests.PairsBoard), Play.Board(screen));
+            Assert.Equal(string.Join("|", GameTests.PairsBoard), Play.Board(screen));
             Assert.DoesNotContain("[", string.Concat(Enumerable.Range(1, 4).Select(row => Play.Row(screen, row))));
             Assert.Contains("Score 0 ", screen);
         }
@@ -69,29 +69,29 @@ public class JobTests
     [Fact]
     public void SearchBlinksAPairThatCanBeMatchedWhileAnyIsLeft()
     {
-        GameHost host = Play.Host(JobTests.Saved, JobTests.PairsBoard);
+        GameHost host = Play.Host(GameTests.Saved, GameTests.PairsBoard);
         host.Begin();
         string screen = host.Execute("press Search");
         Assert.Equal("(6)(6) 7  7 ", Play.Row(screen, 1));
         Assert.Equal(2, Play.Blinking(screen).Count);
         Assert.Contains("Search 2 ", screen);
-        host = Play.Host("PassLevel=0 Score=0 Search=0 Swap=3", JobTests.PairsBoard);
+        host = Play.Host("PassLevel=0 Score=0 Search=0 Swap=3", GameTests.PairsBoard);
         host.Begin();
         screen = host.Execute("press Search");
         Assert.Empty(Play.Blinking(screen));
-        Assert.Equal(string.Join("|", JobTests.PairsBoard), Play.Board(screen));
+        Assert.Equal(string.Join("|", GameTests.PairsBoard), Play.Board(screen));
         Assert.Contains("Search 0   Swap 3", screen);
     }
 
     [Fact]
     public void SwapShufflesTheBoardAndWithNoneLeftTheGameIsOver()
     {
-        GameHost host = Play.Host(JobTests.Saved, JobTests.BlockedBoard);
+        GameHost host = Play.Host(GameTests.Saved, GameTests.BlockedBoard);
         string before = Play.Board(host.Begin());
         string after = Play.Board(host.Execute("press Swap"));
         Assert.NotEqual(before, after);
         Assert.Equal(before.OrderBy(kind => kind), after.OrderBy(kind => kind));
-        host = Play.Host("PassLevel=0 Score=40 Search=3 Swap=0", JobTests.BlockedBoard);
+        host = Play.Host("PassLevel=0 Score=40 Search=3 Swap=0", GameTests.BlockedBoard);
         host.Begin();
         Assert.Contains("[Game Over]\n  Level: 1\n  Score: 40\n  Buttons: Home\n", host.Execute("press Swap"));
         Assert.Contains("Ad: shown", Play.Said());
@@ -103,7 +103,7 @@ public class JobTests
     [Fact]
     public void WithNoPairLeftToMatchTheGameShufflesItself()
     {
-        GameHost host = Play.Host(JobTests.Saved, JobTests.BlockedBoard);
+        GameHost host = Play.Host(GameTests.Saved, GameTests.BlockedBoard);
         host.Begin();
         host.Execute("click 4 2");
         string before = Play.Board(host.Execute("click 4 3"));
@@ -128,7 +128,7 @@ public class JobTests
     [Fact]
     public void ClearingTheBoardCompletesTheLevelAndNextDrawsTheNextOne()
     {
-        GameHost host = Play.Host(JobTests.Saved, "0011", "....", "....", "....");
+        GameHost host = Play.Host(GameTests.Saved, "0011", "....", "....", "....");
         host.Begin();
         host.Execute("click 4 1");
         host.Execute("click 4 2");
