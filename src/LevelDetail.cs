@@ -11,7 +11,7 @@ public class LevelDetail
     public float bonnusTimes = 20f;
     public int FIX_COL = 6;
     public int FIX_ROW = 8;
-    public LevelDetail.DirectionMove directionType;
+    public DirectionMove directionType;
     public int[][] map;
 
     public enum DirectionMove
